@@ -3,6 +3,11 @@ using UnityEngine.Audio;
 
 public class Music : MonoBehaviour
 {
+    /// <summary>
+    /// Index of each weather layer in musics and volume; the "Death" track follows them, last.
+    /// </summary>
+    public enum Musics { wind, shipWheel, TSunny, TCloudy, SSunny, SCloudy, rain, griff, TRainy, SRainy, SWind };
+
     [System.Serializable]
     private class Sound {
         public string name;
