@@ -82,15 +82,6 @@ public class Boat : MonoBehaviour
             rb.constraints = RigidbodyConstraints2D.FreezePositionY;
         }
 
-        if (isOnGround)
-        {
-            rb.constraints = RigidbodyConstraints2D.FreezePositionX;
-        }
-        else
-        {
-            rb.constraints = RigidbodyConstraints2D.None;
-        }
-
         Movement();
 
         if (canTurnVela)
