@@ -33,8 +33,6 @@ namespace UnityEngine
         /// </summary>
         public static readonly List<string> played = new List<string>();
 
-        public static double time { get { return clock; } }
-
         /// <summary>
         /// Destroys every object and clears the engine's state, so that a new game can start.
         /// </summary>

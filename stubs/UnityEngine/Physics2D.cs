@@ -92,9 +92,9 @@ namespace UnityEngine
         /// </summary>
         public static RaycastHit2D Linecast(Vector2 start, Vector2 end, int layerMask)
         {
-            foreach (BoxCollider2D box in Live())
+            foreach (BoxCollider2D box in Host.colliders)
             {
-                if ((layerMask & (1 << box.gameObject.layer)) != 0 && Crosses(box, start, end))
+                if ((layerMask & (1 << box.gameObject.layer)) != 0 && IsLive(box) && Crosses(box, start, end))
                 {
                     return new RaycastHit2D { collider = box };
                 }
@@ -130,9 +130,9 @@ namespace UnityEngine
             return enter <= leave;
         }
 
-        private static List<BoxCollider2D> Live()
+        private static bool IsLive(BoxCollider2D box)
         {
-            return Host.colliders.FindAll(c => !c.destroyed && c.enabled && c.gameObject.activeInHierarchy);
+            return !box.destroyed && box.enabled && box.gameObject.activeInHierarchy;
         }
 
         /// <summary>
@@ -142,7 +142,8 @@ namespace UnityEngine
         internal static void Simulate()
         {
             float dt = Time.fixedDeltaTime;
-            List<BoxCollider2D> boxes = Live();
+            List<BoxCollider2D> boxes = Host.colliders.FindAll(IsLive);
+            List<BoxCollider2D> solids = boxes.FindAll(b => !b.isTrigger);
             List<Rigidbody2D> bodies = Host.bodies.FindAll(b => !b.destroyed && b.gameObject.activeInHierarchy);
             Dictionary<BoxCollider2D, Rigidbody2D> owners = new Dictionary<BoxCollider2D, Rigidbody2D>();
             foreach (BoxCollider2D box in boxes)
@@ -151,7 +152,7 @@ namespace UnityEngine
             }
             foreach (Rigidbody2D body in bodies)
             {
-                BoxCollider2D own = boxes.Find(b => !b.isTrigger && owners[b] == body);
+                BoxCollider2D own = solids.Find(b => owners[b] == body);
                 Vector2 velocity = body.velocity + (gravity * body.gravityScale + body.force / body.mass) * dt;
                 if ((body.constraints & RigidbodyConstraints2D.FreezePositionX) != 0)
                 {
@@ -164,7 +165,9 @@ namespace UnityEngine
                 // A box's moment of inertia about its centre.
                 Vector2 half = own == null ? new Vector2(1, 1) : own.half;
                 float inertia = body.mass * (half.x * half.x + half.y * half.y) / 3;
-                body.angularVelocity += body.torque / inertia * Mathf.Rad2Deg * dt;
+                // Boxes never turn here, so nothing else resists a spin: it is damped to let a
+                // tilt settle.
+                body.angularVelocity = (body.angularVelocity + body.torque / inertia * Mathf.Rad2Deg * dt) / (1 + 5 * dt);
                 body.force = Vector2.zero;
                 body.torque = 0;
                 body.velocity = velocity;
@@ -176,12 +179,12 @@ namespace UnityEngine
                 }
                 // Between two bodies the later one gives way, so a player stands on a boat without
                 // pressing it down.
-                foreach (BoxCollider2D other in boxes)
+                foreach (BoxCollider2D other in solids)
                 {
                     Rigidbody2D otherBody = owners[other];
-                    if (!other.isTrigger && otherBody != body && (otherBody == null || bodies.IndexOf(otherBody) < bodies.IndexOf(body)))
+                    if (otherBody != body && (otherBody == null || bodies.IndexOf(otherBody) < bodies.IndexOf(body)))
                     {
-                        PushOut(body, own, other);
+                        PushOut(body, own, other, otherBody);
                     }
                 }
             }
@@ -189,10 +192,12 @@ namespace UnityEngine
         }
 
         /// <summary>
-        /// Moves the body out along the shallower axis and drops its velocity into the other box.
+        /// Moves the body out along the shallower axis and drops its velocity into the other box,
+        /// relative to that box's body, if it has one.
         /// </summary>
-        private static void PushOut(Rigidbody2D body, BoxCollider2D own, BoxCollider2D other)
+        private static void PushOut(Rigidbody2D body, BoxCollider2D own, BoxCollider2D other, Rigidbody2D otherBody)
         {
+            Vector2 carried = otherBody == null ? Vector2.zero : otherBody.velocity;
             Vector2 depth = own.Overlap(other);
             if (depth.x <= 0 || depth.y <= 0)
             {
@@ -204,13 +209,13 @@ namespace UnityEngine
             {
                 float side = own.center.x < other.center.x ? -1 : 1;
                 position.x += side * depth.x;
-                velocity.x = velocity.x * side < 0 ? 0 : velocity.x;
+                velocity.x = (velocity.x - carried.x) * side < 0 ? carried.x : velocity.x;
             }
             else
             {
                 float side = own.center.y < other.center.y ? -1 : 1;
                 position.y += side * depth.y;
-                velocity.y = velocity.y * side < 0 ? 0 : velocity.y;
+                velocity.y = (velocity.y - carried.y) * side < 0 ? carried.y : velocity.y;
             }
             body.transform.position = position;
             body.velocity = velocity;
@@ -218,11 +223,13 @@ namespace UnityEngine
 
         /// <summary>
         /// Pairs of overlapping boxes where one is a trigger and one belongs to a body send
-        /// OnTriggerExit2D, then OnTriggerEnter2D and OnTriggerStay2D, to both objects' scripts.
+        /// OnTriggerExit2D, then OnTriggerEnter2D and OnTriggerStay2D, to both sides' scripts.
         /// </summary>
         private static void Triggers(List<BoxCollider2D> boxes, Dictionary<BoxCollider2D, Rigidbody2D> owners)
         {
             HashSet<(BoxCollider2D, BoxCollider2D)> now = new HashSet<(BoxCollider2D, BoxCollider2D)>();
+            Vector2[] centers = boxes.ConvertAll(b => b.center).ToArray();
+            Vector2[] halves = boxes.ConvertAll(b => b.half).ToArray();
             for (int i = 0; i < boxes.Count; i++)
             {
                 BoxCollider2D a = boxes[i];
@@ -235,13 +242,11 @@ namespace UnityEngine
                     BoxCollider2D b = boxes[j];
                     Rigidbody2D other = owners[b];
                     bool counted = other != null && j < i;
-                    if (other != owners[a] && !counted && (a.isTrigger || b.isTrigger))
+                    bool overlap = Mathf.Abs(centers[i].x - centers[j].x) < halves[i].x + halves[j].x
+                        && Mathf.Abs(centers[i].y - centers[j].y) < halves[i].y + halves[j].y;
+                    if (other != owners[a] && !counted && (a.isTrigger || b.isTrigger) && overlap)
                     {
-                        Vector2 depth = a.Overlap(b);
-                        if (depth.x > 0 && depth.y > 0)
-                        {
-                            now.Add((a, b));
-                        }
+                        now.Add((a, b));
                     }
                 }
             }
@@ -267,8 +272,21 @@ namespace UnityEngine
         {
             if (a != null && b != null)
             {
-                Host.Send(a.gameObject, message, b);
-                Host.Send(b.gameObject, message, a);
+                Notify(a, message, b);
+                Notify(b, message, a);
+            }
+        }
+
+        /// <summary>
+        /// A box on a child of a body also reports to the body's object, as a compound collider does.
+        /// </summary>
+        private static void Notify(BoxCollider2D box, string message, BoxCollider2D other)
+        {
+            Host.Send(box.gameObject, message, other);
+            Rigidbody2D body = box.body;
+            if (body != null && body.gameObject != box.gameObject)
+            {
+                Host.Send(body.gameObject, message, other);
             }
         }
     }
