@@ -66,7 +66,7 @@ namespace Example
             GameObject beach = Box("Beach", -220, -24, 560, 40, false, GroundLayer);
             SpriteShapeRenderer sand = beach.AddComponent<SpriteShapeRenderer>();
             Box("Shelf", 95, -26, 70, 28, false, GroundLayer);
-            Box("SeaFloor", 915, -90, 1570, 20, false, GroundLayer);
+            Box("SeaFloor", 1065, -90, 1870, 20, false, GroundLayer);
             Box("Urchins", 126, -11, 8, 2, true).tag = "Kill";
             Box("FullMusic", -400, 0, 100, 100, true).tag = "FullMusic";
             Box("Temple", -435, 0, 30, 100, true).tag = "Temple";
@@ -137,7 +137,7 @@ namespace Example
             introBook.SetActive(false);
             Add<Skeleton>(skeleton, "e", e, "cutscene", cutscene, "introBook", introBook, "book", book);
 
-            GameObject lastCutscene = Box("LastCutscene", 1400, 0, 4, 200, true);
+            GameObject lastCutscene = Box("LastCutscene", 1700, 0, 4, 200, true);
             GameObject lightning = Make("Lightning", 0, 0);
             lightning.AddComponent<SpriteRenderer>();
             lightning.SetActive(false);
@@ -165,11 +165,11 @@ namespace Example
             UnlockWeather sunUnlock = Unlock(900, 3);
             Add<SunUnlocker>(sunUnlock.gameObject, "unlock", sunUnlock, "weather", weather);
             Unlock(1100, 5).canUnlock = true;
-            Add<LastCutscene>(lastCutscene, "weather", weather, "unlock", Unlock(1500, 6), "weatherDance", dance, "cutscene", cutscene,
+            Add<LastCutscene>(lastCutscene, "weather", weather, "unlock", Unlock(1800, 6), "weatherDance", dance, "cutscene", cutscene,
                 "lightning", lightning, "player", player.transform, "skeleton", new Sprite { name = "PlayerSkeleton" },
                 "verticalBarAnim", Make("VerticalBar", 0, 0).AddComponent<Animator>());
             Set(dance, "lastCutscene", lastCutscene.GetComponent<LastCutscene>());
-            Add<Creditos>(Box("Creditos", 1420, 0, 4, 200, true));
+            Add<Creditos>(Box("Creditos", 1720, 0, 4, 200, true));
             Animator titleAnimator = Make("TitleText", 300, 60).AddComponent<Animator>();
             titleAnimator.enabled = false;
             Add<Title>(Box("Title", 200, 50, 4, 200, true), "anim", titleAnimator);
