@@ -15,6 +15,8 @@ public class JobTests
         Assert.Contains("scene=0", Play.Run("2.9"));
         Assert.False(Cursor.visible);
         Assert.Contains("scene=1", Play.Run("0.2"));
+        Cursor.visible = true;
+        Play.Frame();
         Assert.False(Cursor.visible);
     }
 
