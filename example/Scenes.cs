@@ -77,9 +77,9 @@ namespace Example
             // The player's solid box is a child, so that WaterDetection finds no body on it: the
             // player sinks instead of floating.
             GameObject player = Make("Player", 115, -3);
-            Box("Body", 115, -3, 1, 1, false).transform.parent = player.transform;
-            player.transform.GetChild(0).gameObject.tag = "Player";
-            player.tag = "Player";
+            GameObject playerBox = Box("Body", 115, -3, 1, 1, false);
+            playerBox.transform.parent = player.transform;
+            playerBox.tag = "Player";
             Rigidbody2D playerBody = player.AddComponent<Rigidbody2D>();
             Animator playerAnimator = player.AddComponent<Animator>();
             player.AddComponent<SpriteRenderer>();

@@ -53,8 +53,13 @@ namespace UnityEngine
         /// </summary>
         internal Vector2 Overlap(BoxCollider2D other)
         {
-            Vector2 size = half + other.half;
-            return new Vector2(size.x - Mathf.Abs(center.x - other.center.x), size.y - Mathf.Abs(center.y - other.center.y));
+            return Depth(center, half, other.center, other.half);
+        }
+
+        internal static Vector2 Depth(Vector2 center, Vector2 half, Vector2 otherCenter, Vector2 otherHalf)
+        {
+            Vector2 size = half + otherHalf;
+            return new Vector2(size.x - Mathf.Abs(center.x - otherCenter.x), size.y - Mathf.Abs(center.y - otherCenter.y));
         }
 
         internal Rigidbody2D body
@@ -242,9 +247,8 @@ namespace UnityEngine
                     BoxCollider2D b = boxes[j];
                     Rigidbody2D other = owners[b];
                     bool counted = other != null && j < i;
-                    bool overlap = Mathf.Abs(centers[i].x - centers[j].x) < halves[i].x + halves[j].x
-                        && Mathf.Abs(centers[i].y - centers[j].y) < halves[i].y + halves[j].y;
-                    if (other != owners[a] && !counted && (a.isTrigger || b.isTrigger) && overlap)
+                    Vector2 depth = BoxCollider2D.Depth(centers[i], halves[i], centers[j], halves[j]);
+                    if (other != owners[a] && !counted && (a.isTrigger || b.isTrigger) && depth.x > 0 && depth.y > 0)
                     {
                         now.Add((a, b));
                     }
