@@ -121,7 +121,7 @@ public class Water : MonoBehaviour
             colliders[i].GetComponent<BoxCollider2D>().isTrigger = true;
             colliders[i].AddComponent<WaterDetection>();
             colliders[i].tag = "Water";
-            colliders[i].layer = waterLayer;
+            colliders[i].layer = (int)Mathf.Log(waterLayer.value, 2);
         }
     }
 
@@ -246,9 +246,9 @@ public class Water : MonoBehaviour
         if(x >= xPos[0] && x <= xPos[xPos.Length - 1])
         {
             x -= xPos[0];
-            // Converts the offset to a node index by dividing by nodesPerUnity; with the default
-            // of 1 an offset of 7.6 hits node 8.
-            int index = Mathf.RoundToInt(x / nodesPerUnity);
+            // Converts the offset to a node index by the node spacing; with nodesPerUnity 1 an
+            // offset of 7.6 hits node 8.
+            int index = Mathf.RoundToInt(x * (nodeCount - 1) / width);
             // Overwrites the node's speed instead of adding to it.
             speeds[index] = velocity;
         }

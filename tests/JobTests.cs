@@ -86,6 +86,7 @@ public class JobTests
     public void Water_TheBoatSplashesTheSpringSurfaceAndFloatsWithWaves()
     {
         Play.Opening();
+        Assert.True(Physics2D.Linecast(new Vector2(0, -20), new Vector2(0, -30), 1 << Scenes.WaterLayer));
         LineRenderer surface = Scenes.water.GetComponent<LineRenderer>();
         float splash = 0;
         for (int i = 0; i < 300; i++)

@@ -111,6 +111,7 @@ namespace UnityEngine
 
         public static float Abs(float value) { return System.Math.Abs(value); }
         public static float Cos(float value) { return (float)System.Math.Cos(value); }
+        public static float Log(float value, float newBase) { return (float)System.Math.Log(value, newBase); }
         public static int RoundToInt(float value) { return (int)System.Math.Round(value); }
         public static float Clamp01(float value) { return value < 0 ? 0 : value > 1 ? 1 : value; }
 
