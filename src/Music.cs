@@ -26,7 +26,7 @@ public class Music : MonoBehaviour
     [SerializeField] private Sound[] musics;
     [SerializeField] private Sound[] audios;
     /// <summary>
-    /// Base music volumes, captured once in Awake and used for scaling in Update.
+    /// Base music volumes: captured in Awake, eased by the weather, set by EditMusic, scaled in Update.
     /// </summary>
     [HideInInspector] public float[] volume;
     [SerializeField] private AudioClip[] sandSteps;
@@ -144,9 +144,8 @@ public class Music : MonoBehaviour
             Debug.LogWarning("Source(" + name + ") not found!");
             return;
         }
-        // Overwritten next frame by Update for any managed music track, since Update rewrites
-        // every volume.
-        s.source.volume = volume;
+        // Sets the base volume that Update scales, so the edit is not overwritten next frame.
+        this.volume[System.Array.IndexOf(musics, s)] = volume;
         s.source.pitch = pitch;
     }
 

@@ -266,10 +266,9 @@ public class JobTests
         Assert.Equal(1 - music.musicMult, Play.Track("Death").volume, 4);
 
         music.EditMusic("griff", 0.1f, 0.5f);
-        Assert.Equal(0.1f, Play.Track("griff").volume);
         Play.Frame();
         Assert.Equal(0.5f, Play.Track("griff").pitch);
-        Assert.Equal(Play.Volume(Music.Musics.griff) * music.musicMult * music.unlockMult, Play.Track("griff").volume, 4);
+        Assert.Equal(0.1f * music.musicMult * music.unlockMult, Play.Track("griff").volume, 4);
         music.StopMusic("wind");
         Assert.False(music.CheckMusic("wind"));
         music.PlayMusic("wind");
