@@ -92,7 +92,7 @@ public class Music : MonoBehaviour
     /// </summary>
     public void PlayAudio(string name, bool needToBeStopped = true)
     {
-        Sound s = System.Array.Find(audios, audios => audios.name == name);
+        Sound s = System.Array.Find(audios, sound => sound.name == name);
         if (s == null)
         {
             Debug.LogWarning("Source(" + name + ") not found!");
@@ -109,7 +109,7 @@ public class Music : MonoBehaviour
     /// </summary>
     public void PlayMusic(string name, float fadeIn = .5f)
     {
-        Sound s = System.Array.Find(musics, musics => musics.name == name);
+        Sound s = System.Array.Find(musics, sound => sound.name == name);
         if (s == null)
         {
             Debug.LogWarning("Source(" + name + ") not found!");
@@ -123,7 +123,7 @@ public class Music : MonoBehaviour
 
     public void StopMusic(string name)
     {
-        Sound s = System.Array.Find(musics, musics => musics.name == name);
+        Sound s = System.Array.Find(musics, sound => sound.name == name);
         if (s == null)
         {
             Debug.LogWarning("Source(" + name + ") not found!");
@@ -138,7 +138,7 @@ public class Music : MonoBehaviour
 
     public void EditMusic(string name, float volume = 1f, float pitch = 1f)
     {
-        Sound s = System.Array.Find(musics, musics => musics.name == name);
+        Sound s = System.Array.Find(musics, sound => sound.name == name);
         if (s == null)
         {
             Debug.LogWarning("Source(" + name + ") not found!");
@@ -151,7 +151,7 @@ public class Music : MonoBehaviour
 
     public bool CheckMusic(string name)
     {
-        Sound s = System.Array.Find(musics, musics => musics.name == name);
+        Sound s = System.Array.Find(musics, sound => sound.name == name);
         if (s == null)
         {
             Debug.LogWarning("Source(" + name + ") not found!");
