@@ -4,9 +4,9 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// One test for each job of the game, played from typed input through the start's scenes.
+/// One test for each feature of the game, played from typed input through the start's scenes.
 /// </summary>
-public class JobTests
+public class FeatureTests
 {
     [Fact]
     public void Start_TheIntroEndsIntoTheGameWithTheCursorHidden()
