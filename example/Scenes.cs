@@ -252,7 +252,7 @@ namespace Example
             return component;
         }
 
-        private static void Set(object target, string field, object value)
+        public static void Set(object target, string field, object value)
         {
             target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).SetValue(target, value);
         }

@@ -90,7 +90,7 @@ public class RuleTests
         Scenes.water.Splash(Scenes.water.left + 10.4f, -5);
         Assert.Equal(-5f, speeds[10]);
 
-        Scenes.water.GetType().GetField("nodesPerUnity", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(Scenes.water, 2);
+        Scenes.Set(Scenes.water, "nodesPerUnity", 2);
         Scenes.water.CreateWater();
         Scenes.water.Splash(Scenes.water.left + 10.4f, -5);
         Assert.Equal(-5f, Play.Get<float[]>(Scenes.water, "speeds")[21]);
